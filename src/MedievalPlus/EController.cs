@@ -1,0 +1,6 @@
+namespace FunctionMedPlus
+{
+    public static class EController
+    {
+    }
+}
