@@ -141,10 +141,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         public bool activeSelf = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -454,7 +450,6 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public string name;
     }
 
     public enum LoadSceneMode { Single }
@@ -463,6 +458,6 @@ namespace UnityEngine.SceneManagement
     {
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-        public static void LoadScene(string sceneName) => sceneLoaded?.Invoke(new Scene { name = sceneName }, LoadSceneMode.Single);
+        public static void LoadScene(string sceneName) => sceneLoaded?.Invoke(new Scene(), LoadSceneMode.Single);
     }
 }
