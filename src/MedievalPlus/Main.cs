@@ -55,7 +55,7 @@ public static class UManager
 
         SLMA.UPool.MyPool.AddObject("PaviseCrossbow", (GameObject)SLMALoader.SDic["weapons"]["Crossbow"], true, HideFlags.DontSave, Icon128Swordsman, 5234123, false);
         SLMA.UPool.MyPool.AddObject("WingedHussarLance", (GameObject)SLMALoader.SDic["weapons"]["Halberd"], true, HideFlags.DontSave, Icon128Swordsman, 64532423, false);
-        SLMA.UPool.MyPool.AddObject("GunAxe", Utility.LoadBundleGameObject("GunAxe"), true, HideFlags.DontSave,(Sprite)null, 766546345, (Icon128Swordsman));
+        SLMA.UPool.MyPool.AddObject("GunAxe", Utility.LoadBundleGameObject("GunAxe"), true, HideFlags.DontSave, null, 766546345, Icon128Swordsman);
         SLMA.UPool.MyPool.AddObject("SubjugatorTitanShield", (GameObject)SLMALoader.SDic["weapons"]["Maceshield"], true, HideFlags.DontSave, Icon128Swordsman, 5342342, false);
         SLMA.UPool.MyPool.AddObject("SubjugatorSword", (GameObject)SLMALoader.SDic["weapons"]["FlamingSword"], true, HideFlags.DontSave, Icon128Swordsman, 4563543, false);
 
@@ -268,7 +268,7 @@ public static class UManager
                 (GameObject)SLMALoader.SDic["clothes"]["Medieval_HandGuard001"],
                 (GameObject)SLMALoader.SDic["clothes"]["Medieval_Cape002"],
                 (GameObject)SLMALoader.SDic["clothes"]["Crusader_Knight_ShoulderPad"],
-                (GameObject)SLMA.UPool.MyPool.GetObject("HunterKnight_Helmet"),
+                SLMA.UPool.MyPool.GetObject("HunterKnight_Helmet"),
             };
             PropItemData[] d = new PropItemData[14];
             d[0] = new PropItemData { m_colors = new int[2] { 49, 49 }, m_isTeamColor = new bool[2] { false, false }, m_positionOffset = new Vector3(0f, 0f, 0f), m_scale = new Vector3(1f, 1f, 1f) };
@@ -318,8 +318,8 @@ public static class UManager
                 (GameObject)SLMALoader.SDic["clothes"]["Ancient_Skirt001"],
                 (GameObject)SLMALoader.SDic["clothes"]["Crusader_Knight_ThighArmor"],
                 (GameObject)SLMALoader.SDic["clothes"]["Medieval_ShoulderPad003"],
-                (GameObject)SLMA.UPool.MyPool.GetObject("Subjugator_Helmet"),
-                (GameObject)SLMA.UPool.MyPool.GetObject("Subjugator_ShoulderCover"),
+                SLMA.UPool.MyPool.GetObject("Subjugator_Helmet"),
+                SLMA.UPool.MyPool.GetObject("Subjugator_ShoulderCover"),
             };
             PropItemData[] d = new PropItemData[10];
             d[0] = new PropItemData { m_colors = new int[2] { 76, 76 }, m_isTeamColor = new bool[2] { false, false }, m_positionOffset = new Vector3(0f, 0f, 0f), m_scale = new Vector3(1f, 1f, 1f) };
@@ -339,7 +339,7 @@ public static class UManager
 
     public static void SetEffects(GameObject effect)
     {
-        if ((GameObject)effect == (GameObject)SLMA.UPool.MyPool.GetObject("Eff_AttackBuff"))
+        if (effect == SLMA.UPool.MyPool.GetObject("Eff_AttackBuff"))
         {
             effect.GetComponentInChildren<SetAttackSpeed>().attackSpeedMultiplier = 10f;
             effect.GetComponentInChildren<DamageOverTimeEffect>().damageMultiplier = -5f;
@@ -353,7 +353,7 @@ public static class UManager
                 particle.startColor = Color.black;
             }
         }
-        if ((GameObject)effect == (GameObject)SLMA.UPool.MyPool.GetObject("Eff_Bleeding")) effect.GetComponentInChildren<DamageOverTimeEffect>().color = ((GameObject)SLMALoader.SDic["effects"]["E_Enrage"]).GetComponentInChildren<DamageOverTimeEffect>().color;
+        if (effect == SLMA.UPool.MyPool.GetObject("Eff_Bleeding")) effect.GetComponentInChildren<DamageOverTimeEffect>().color = ((GameObject)SLMALoader.SDic["effects"]["E_Enrage"]).GetComponentInChildren<DamageOverTimeEffect>().color;
     }
 
     public static void SetExplosion(GameObject explosion)
@@ -479,13 +479,13 @@ public static class UManager
 
     public static void SetWeapon(GameObject weapon, HoldingHandler.HandType hand, Landfall.TABS.Team team, Landfall.TABS.Unit unit, MeleeWeapon melee, RangeWeapon range, LandfallContentDatabase db)
     {
-        if ((GameObject)weapon == SLMA.UPool.MyPool.GetObject("GunAxe"))
+        if (weapon == SLMA.UPool.MyPool.GetObject("GunAxe"))
         {
             weapon.transform.localScale *= 0.8f;
             foreach (var mesh in weapon.GetComponentsInChildren<MeshRenderer>()) mesh.materials = new Material[] { new Material((Material)SLMALoader.SDic["materials"]["Axemetal"]) { color = new Color(0.1f, 0.1f, 0.1f) }, new Material((Material)SLMALoader.SDic["materials"]["Axemetal"]) { color = new Color(0.65f, 0.65f, 0.65f) }, new Material((Material)SLMALoader.SDic["materials"]["Axemetal"]) { color = new Color(0.3f, 0.3f, 0.3f) }, (Material)SLMALoader.SDic["materials"]["M_Ancient_Wood001"]};
         }
 
-        if ((GameObject)weapon == (SLMA.UPool.MyPool.GetObject("PaviseCrossbow")))
+        if (weapon == SLMA.UPool.MyPool.GetObject("PaviseCrossbow"))
         {
             weapon.transform.localScale *= 1.3f;
             SLMA.s.DeepCopyOf<RangeWeapon>(range, ((GameObject)SLMALoader.SDic["weapons"]["Barrett"]).gameObject.GetComponentInChildren<RangeWeapon>());
@@ -519,7 +519,7 @@ public static class UManager
             weapon.GetComponentInChildren<HoldingAnimation>().animationHoldingData.snapConnect = false;
         }
 
-        if ((GameObject)weapon == (SLMA.UPool.MyPool.GetObject("WingedHussarLance")))
+        if (weapon == SLMA.UPool.MyPool.GetObject("WingedHussarLance"))
         {
             weapon.transform.localScale = new Vector3(1f, 3f, 1f);
             melee.maxRange = 25f;
@@ -561,7 +561,7 @@ public static class UManager
             foreach (var mesh in weapon.GetComponentsInChildren<MeshRenderer>()) mesh.materials = mats;
         }
 
-        if ((GameObject)weapon == (SLMA.UPool.MyPool.GetObject("SubjugatorTitanShield")))
+        if (weapon == SLMA.UPool.MyPool.GetObject("SubjugatorTitanShield"))
         {
             weapon.transform.localScale = Vector3.one * 1.5f;
             melee.SoundRef = "Ancient Hits/Shield";
@@ -603,7 +603,7 @@ public static class UManager
             foreach (var box in weapon.GetComponentsInChildren<BoxCollider>()) box.gameObject.AddComponent<ProjLifesteal>();
         }
 
-        if ((GameObject)weapon == (SLMA.UPool.MyPool.GetObject("SubjugatorSword")))
+        if (weapon == SLMA.UPool.MyPool.GetObject("SubjugatorSword"))
         {
             weapon.transform.localScale *= 1.5f;
             melee.curveForce *= 1.4f;
@@ -675,7 +675,7 @@ public static class UManager
 
     public static void SetCombatMove(GameObject move, DodgeMove dodge, BlockMove block, SpawnObject spawn, Landfall.TABS.Cost cost, Wings wings, ReaperWings reaper, LandfallContentDatabase db)
     {
-        if ((GameObject)move == (SLMA.UPool.MyPool.GetObject("Move_Pavise")))
+        if (move == SLMA.UPool.MyPool.GetObject("Move_Pavise"))
         {
             SphereCollider[] colliders = move.GetComponentsInChildren<SphereCollider>();
             for (int i = 0; i < colliders.Length; i++)
@@ -703,7 +703,7 @@ public static class UManager
             foreach (var sssp in move.GetComponentsInChildren<SetParent>()) UnityEngine.Object.Destroy(sssp);
             foreach (var part in move.GetComponentsInChildren<ParticleSystem>()) UnityEngine.Object.Destroy(part);
         }
-        if ((GameObject)move == SLMA.UPool.MyPool.GetObject("Move_QuickSlash"))
+        if (move == SLMA.UPool.MyPool.GetObject("Move_QuickSlash"))
         {
             move.GetComponentInChildren<PlaySoundEffect>().SoundRef = "Effects/MagicMissileSmite";
             move.GetComponentInChildren<SpinToWinBehaviour>().spinForce *= 30f;
@@ -711,9 +711,9 @@ public static class UManager
             move.GetComponentInChildren<SpinToWinBehaviour>().spinDir = SpinToWinBehaviour.SpinDirection.Backwards;
             move.GetComponentInChildren<PlayLoopWhenObjectActive>().gameObject.SetActive(false);
         }
-        if ((GameObject)move == SLMA.UPool.MyPool.GetObject("Move_SubjugationDeath")) move.GetComponentInChildren<SpawnObject>().objectToSpawn = SLMA.UPool.MyPool.GetObject("E_SubjugationDeath");
-        if ((GameObject)move == SLMA.UPool.MyPool.GetObject("Move_DeterminantLaugh")) move.AddComponent<SubjugationMoveset>().effectObject = SLMA.UPool.MyPool.GetObject("Eff_AttackBuff");
-        if ((GameObject)move == SLMA.UPool.MyPool.GetObject("Move_SuspenseAura"))
+        if (move == SLMA.UPool.MyPool.GetObject("Move_SubjugationDeath")) move.GetComponentInChildren<SpawnObject>().objectToSpawn = SLMA.UPool.MyPool.GetObject("E_SubjugationDeath");
+        if (move == SLMA.UPool.MyPool.GetObject("Move_DeterminantLaugh")) move.AddComponent<SubjugationMoveset>().effectObject = SLMA.UPool.MyPool.GetObject("Eff_AttackBuff");
+        if (move == SLMA.UPool.MyPool.GetObject("Move_SuspenseAura"))
         {
             Material materialT = new Material(Shader.Find("Standard"));
             Color colorT = new Color(0f, 0f, 0f, 0.15f);
@@ -737,7 +737,7 @@ public static class UManager
             }
             move.GetComponentInChildren<ParticleSystemRenderer>().material = materialT;
         }
-        if ((GameObject)move == SLMA.UPool.MyPool.GetObject("Move_BrutalParry"))
+        if (move == SLMA.UPool.MyPool.GetObject("Move_BrutalParry"))
         {
             move.GetComponentInChildren<Riposte>().secondsTilAttack = 0f;
             move.GetComponentInChildren<Parry>().force *= 1.2f;
@@ -755,7 +755,7 @@ public static class UManager
     }
     public static void SetClothes(GameObject cloth, CharacterItem ci, Renderer render, MeshRenderer mesh, SkinnedMeshRenderer skinnedMesh, LandfallContentDatabase db)
     {
-        if ((GameObject)cloth == SLMA.UPool.MyPool.GetObject("HunterKnight_Helmet"))
+        if (cloth == SLMA.UPool.MyPool.GetObject("HunterKnight_Helmet"))
         {
             cloth.AddComponent<SetTeamColorOnStart>();
             var renderers = cloth.GetComponentsInChildren<MeshFilter>();
@@ -776,7 +776,7 @@ public static class UManager
             }
         }
 
-        if ((GameObject)cloth == SLMA.UPool.MyPool.GetObject("LeperKing_Mask"))
+        if (cloth == SLMA.UPool.MyPool.GetObject("LeperKing_Mask"))
         {
             var renderers = cloth.GetComponentsInChildren<MeshFilter>();
             for (int i = 0; i < renderers.Length; i++)
@@ -793,7 +793,7 @@ public static class UManager
             foreach (var team in cloth.GetComponentsInChildren<TeamColor>()) UnityEngine.Object.Destroy(team);
         }
 
-        if ((GameObject)cloth == SLMA.UPool.MyPool.GetObject("Subjugator_ShoulderCover"))
+        if (cloth == SLMA.UPool.MyPool.GetObject("Subjugator_ShoulderCover"))
         {
             foreach (var team in cloth.GetComponentsInChildren<TeamColor>()) UnityEngine.Object.Destroy(team);
             var meshes = cloth.GetComponentsInChildren<MeshRenderer>();
@@ -806,7 +806,7 @@ public static class UManager
                 renderers[i].mesh = Utility.LoadBundleGameObject("ShoulderCover").gameObject.GetComponentInChildren<MeshFilter>().mesh;
             }
         }
-        if ((GameObject)cloth == (SLMA.UPool.MyPool.GetObject("Subjugator_Helmet")))
+        if (cloth == SLMA.UPool.MyPool.GetObject("Subjugator_Helmet"))
         {
             cloth.AddComponent<SetTeamColorOnStart>();
             var renderers = cloth.GetComponentsInChildren<MeshFilter>();
@@ -849,11 +849,11 @@ public static class UManager
         {
             Texture2D bundleTexture = (Texture2D)bundle.LoadAsset(name);
             bundleTexture.filterMode = FilterMode.Point;
-            return Sprite.Create(bundleTexture, new Rect(0f, 0f, (float)bundleTexture.width, (float)bundleTexture.height), new Vector2(0.5f, 0.5f));
+            return Sprite.Create(bundleTexture, new Rect(0f, 0f, bundleTexture.width, bundleTexture.height), new Vector2(0.5f, 0.5f));
         }
         public static GameObject LoadBundleGameObject(string name)
         {
-            return (GameObject)bundle.LoadAsset(name); ;
+            return (GameObject)bundle.LoadAsset(name);
         }
 
         public static AudioClip LoadBundleAudioClip(string name)
