@@ -81,10 +81,10 @@ namespace FunctionMedPlus
 
             public void Start()
         {
-            var color = this.GetComponentInChildren<ParticleSystem>().forceOverLifetime;
-             color.x = xvalue;
-             color.y = yvalue;
-             color.z = zvalue;
+            var force = this.GetComponentInChildren<ParticleSystem>().forceOverLifetime;
+             force.x = xvalue;
+             force.y = yvalue;
+             force.z = zvalue;
             }
     }
 
@@ -142,9 +142,7 @@ namespace FunctionMedPlus
 
         public void SetRandomTimeRange()
         {
-            float time1 = 6;
-            float time2 = 13;
-            cooldown = UnityEngine.Random.Range(time1, time2);
+            cooldown = UnityEngine.Random.Range(6f, 13f);
         }
         protected override void Awake()
         {

@@ -369,19 +369,17 @@ public static class UManager
             explosion.GetComponentInChildren<AddScreensShake>().amount = 100f;
             explosion.GetComponentInChildren<AddScreensShake>().shakeDirection = AddScreensShake.ShakeDirection.Pull;
             explosion.GetComponentInChildren<PlaySoundEffect>().SoundRef = "Effects/HammerExplosion";
-            ParticleSystem[] pss = explosion.GetComponentsInChildren<ParticleSystem>();
-            foreach (var ps in pss)
+            foreach (var ps in explosion.GetComponentsInChildren<ParticleSystem>())
             {
                 ps.startSize = 1f;
                 ps.startSpeed = 10f;
                 ps.startLifetime = 0.8f;
                 ps.gravityModifier = 0.5f;
             }
-            ParticleSystemRenderer[] Ps = explosion.GetComponentsInChildren<ParticleSystemRenderer>();
-            foreach (var ps in Ps)
+            foreach (var renderer in explosion.GetComponentsInChildren<ParticleSystemRenderer>())
             {
-                ps.material = (Material)SLMALoader.SDic["materials"]["EmberBrighter_Dark"];
-                ps.trailMaterial = (Material)SLMALoader.SDic["materials"]["EmberBrighter_Dark"];
+                renderer.material = (Material)SLMALoader.SDic["materials"]["EmberBrighter_Dark"];
+                renderer.trailMaterial = (Material)SLMALoader.SDic["materials"]["EmberBrighter_Dark"];
             }
             foreach (Explosion exp in explosion.GetComponentsInChildren<Explosion>())
             {
@@ -700,7 +698,7 @@ public static class UManager
                 mesh.mesh = Utility.LoadBundleGameObject("PaviseShield").GetComponentInChildren<MeshFilter>().mesh;
             }
             foreach (var mesh in move.GetComponentsInChildren<MeshRenderer>()) mesh.materials = new Material[] { (Material)SLMALoader.SDic["materials"]["Axemetal"], (Material)SLMALoader.SDic["materials"]["Mirror"], (Material)SLMALoader.SDic["materials"]["M_Pipe_Wood001"], (Material)SLMALoader.SDic["materials"]["M_Medieval_TeamColor"] };
-            foreach (var sssp in move.GetComponentsInChildren<SetParent>()) UnityEngine.Object.Destroy(sssp);
+            foreach (var setParent in move.GetComponentsInChildren<SetParent>()) UnityEngine.Object.Destroy(setParent);
             foreach (var part in move.GetComponentsInChildren<ParticleSystem>()) UnityEngine.Object.Destroy(part);
         }
         if (move == SLMA.UPool.MyPool.GetObject("Move_QuickSlash"))
@@ -725,8 +723,7 @@ public static class UManager
             move.AddComponent<ForceParticleChanger>().xvalue = 0f;
             move.GetComponentInChildren<ForceParticleChanger>().yvalue = -1.5f;
             move.GetComponentInChildren<ForceParticleChanger>().zvalue = 0f;
-            var pss = move.GetComponentsInChildren<ParticleSystem>();
-            foreach (var pps in pss)
+            foreach (var pps in move.GetComponentsInChildren<ParticleSystem>())
             {
                 pps.startColor = colorT;
                 pps.startSize = 5f;
@@ -743,8 +740,7 @@ public static class UManager
             move.GetComponentInChildren<Parry>().force *= 1.2f;
             move.GetComponentInChildren<Parry>().parryPower *= 300f;
             move.GetComponentInChildren<Parry>().soundRef = "Asia Hits/Katana";
-            ParticleSystem[] pss = move.GetComponentsInChildren<ParticleSystem>();
-            foreach (var ps in pss)
+            foreach (var ps in move.GetComponentsInChildren<ParticleSystem>())
             {
                 ps.startSize = 4f;
                 ps.startSpeed = 1f;
@@ -758,15 +754,14 @@ public static class UManager
         if (cloth == SLMA.UPool.MyPool.GetObject("HunterKnight_Helmet"))
         {
             cloth.AddComponent<SetTeamColorOnStart>();
-            var renderers = cloth.GetComponentsInChildren<MeshFilter>();
-            for (int i = 0; i < renderers.Length; i++)
+            var meshFilters = cloth.GetComponentsInChildren<MeshFilter>();
+            for (int i = 0; i < meshFilters.Length; i++)
             {
-                renderers[i].gameObject.AddComponent<ChangePositionVector>().yscale = -0.01f;
-                renderers[i].gameObject.GetComponentInChildren<ChangePositionVector>().zscale = 0.02f;
-                renderers[i].mesh = Utility.LoadBundleGameObject("HunterKnightHelmet").gameObject.GetComponentInChildren<MeshFilter>().mesh;
+                meshFilters[i].gameObject.AddComponent<ChangePositionVector>().yscale = -0.01f;
+                meshFilters[i].gameObject.GetComponentInChildren<ChangePositionVector>().zscale = 0.02f;
+                meshFilters[i].mesh = Utility.LoadBundleGameObject("HunterKnightHelmet").gameObject.GetComponentInChildren<MeshFilter>().mesh;
             }
-            var meshes = cloth.GetComponentsInChildren<MeshRenderer>();
-            foreach (var meshy in meshes) meshy.materials = new Material[] { (Material)SLMALoader.SDic["materials"]["CompleteBlack"],new Material((Material)SLMALoader.SDic["materials"]["Axemetal"]) { color = new Color(0.45f, 0.45f, 0.45f) }, new Material((Material)SLMALoader.SDic["materials"]["Axemetal"]) { color = new Color(0.1f, 0.1f, 0.1f) } };
+            foreach (var meshRenderer in cloth.GetComponentsInChildren<MeshRenderer>()) meshRenderer.materials = new Material[] { (Material)SLMALoader.SDic["materials"]["CompleteBlack"],new Material((Material)SLMALoader.SDic["materials"]["Axemetal"]) { color = new Color(0.45f, 0.45f, 0.45f) }, new Material((Material)SLMALoader.SDic["materials"]["Axemetal"]) { color = new Color(0.1f, 0.1f, 0.1f) } };
             var teams = cloth.GetComponentsInChildren<TeamColor>();
             for (int i = 0; i < teams.Length; i++)
             {
@@ -778,48 +773,45 @@ public static class UManager
 
         if (cloth == SLMA.UPool.MyPool.GetObject("LeperKing_Mask"))
         {
-            var renderers = cloth.GetComponentsInChildren<MeshFilter>();
-            for (int i = 0; i < renderers.Length; i++)
+            var meshFilters = cloth.GetComponentsInChildren<MeshFilter>();
+            for (int i = 0; i < meshFilters.Length; i++)
             {
-                renderers[i].gameObject.transform.localScale *= 8f;
-                renderers[i].gameObject.AddComponent<ChangeLRotationXYZ>().xscale = 270f;
-                renderers[i].gameObject.GetComponentInChildren<ChangeLRotationXYZ>().yscale = 270f;
-                renderers[i].gameObject.AddComponent<ChangePositionVector>().yscale = -0.11f;
-                renderers[i].gameObject.GetComponentInChildren<ChangePositionVector>().zscale = 0.05f;
-                renderers[i].mesh = Utility.LoadBundleGameObject("LeperKingFaceMask").gameObject.GetComponentInChildren<MeshFilter>().mesh;
+                meshFilters[i].gameObject.transform.localScale *= 8f;
+                meshFilters[i].gameObject.AddComponent<ChangeLRotationXYZ>().xscale = 270f;
+                meshFilters[i].gameObject.GetComponentInChildren<ChangeLRotationXYZ>().yscale = 270f;
+                meshFilters[i].gameObject.AddComponent<ChangePositionVector>().yscale = -0.11f;
+                meshFilters[i].gameObject.GetComponentInChildren<ChangePositionVector>().zscale = 0.05f;
+                meshFilters[i].mesh = Utility.LoadBundleGameObject("LeperKingFaceMask").gameObject.GetComponentInChildren<MeshFilter>().mesh;
             }
-            var meshes = cloth.GetComponentsInChildren<MeshRenderer>();
-            foreach (var meshy in meshes) meshy.materials = new Material[] { new Material((Material)SLMALoader.SDic["materials"]["Axemetal"]) { color = new Color(0.35f, 0.35f, 0.35f) } };
+            foreach (var meshRenderer in cloth.GetComponentsInChildren<MeshRenderer>()) meshRenderer.materials = new Material[] { new Material((Material)SLMALoader.SDic["materials"]["Axemetal"]) { color = new Color(0.35f, 0.35f, 0.35f) } };
             foreach (var team in cloth.GetComponentsInChildren<TeamColor>()) UnityEngine.Object.Destroy(team);
         }
 
         if (cloth == SLMA.UPool.MyPool.GetObject("Subjugator_ShoulderCover"))
         {
             foreach (var team in cloth.GetComponentsInChildren<TeamColor>()) UnityEngine.Object.Destroy(team);
-            var meshes = cloth.GetComponentsInChildren<MeshRenderer>();
-            foreach (var meshy in meshes) meshy.materials = new Material[] { new Material((Material)SLMALoader.SDic["materials"]["Axemetal"]) { color = new Color(0.1f, 0.1f, 0.1f) } };
-            var renderers = cloth.GetComponentsInChildren<MeshFilter>();
-            for (int i = 0; i < renderers.Length; i++)
+            foreach (var meshRenderer in cloth.GetComponentsInChildren<MeshRenderer>()) meshRenderer.materials = new Material[] { new Material((Material)SLMALoader.SDic["materials"]["Axemetal"]) { color = new Color(0.1f, 0.1f, 0.1f) } };
+            var meshFilters = cloth.GetComponentsInChildren<MeshFilter>();
+            for (int i = 0; i < meshFilters.Length; i++)
             {
-                renderers[i].gameObject.transform.localScale *= 1.2f;
-                renderers[i].gameObject.AddComponent<ChangeLRotationXYZ>().yscale = 90f;
-                renderers[i].mesh = Utility.LoadBundleGameObject("ShoulderCover").gameObject.GetComponentInChildren<MeshFilter>().mesh;
+                meshFilters[i].gameObject.transform.localScale *= 1.2f;
+                meshFilters[i].gameObject.AddComponent<ChangeLRotationXYZ>().yscale = 90f;
+                meshFilters[i].mesh = Utility.LoadBundleGameObject("ShoulderCover").gameObject.GetComponentInChildren<MeshFilter>().mesh;
             }
         }
         if (cloth == SLMA.UPool.MyPool.GetObject("Subjugator_Helmet"))
         {
             cloth.AddComponent<SetTeamColorOnStart>();
-            var renderers = cloth.GetComponentsInChildren<MeshFilter>();
-            for (int i = 0; i < renderers.Length; i++)
+            var meshFilters = cloth.GetComponentsInChildren<MeshFilter>();
+            for (int i = 0; i < meshFilters.Length; i++)
             {
-                renderers[i].gameObject.transform.localScale *= 0.5f;
-                renderers[i].gameObject.AddComponent<ChangeLRotationXYZ>();
-                renderers[i].gameObject.AddComponent<ChangePositionVector>().yscale = -0.05f;
-                renderers[i].gameObject.GetComponentInChildren<ChangePositionVector>().zscale = 0.05f;
-                renderers[i].mesh = Utility.LoadBundleGameObject("SubjugatorHelmet").gameObject.GetComponentInChildren<MeshFilter>().mesh;
+                meshFilters[i].gameObject.transform.localScale *= 0.5f;
+                meshFilters[i].gameObject.AddComponent<ChangeLRotationXYZ>();
+                meshFilters[i].gameObject.AddComponent<ChangePositionVector>().yscale = -0.05f;
+                meshFilters[i].gameObject.GetComponentInChildren<ChangePositionVector>().zscale = 0.05f;
+                meshFilters[i].mesh = Utility.LoadBundleGameObject("SubjugatorHelmet").gameObject.GetComponentInChildren<MeshFilter>().mesh;
             }
-            var meshes = cloth.GetComponentsInChildren<MeshRenderer>();
-            foreach (var meshy in meshes) meshy.materials = new Material[] { new Material((Material)SLMALoader.SDic["materials"]["Axemetal"]){color = new Color(0.1f, 0.1f, 0.1f)}, (Material)SLMALoader.SDic["materials"]["CompleteBlack"] };
+            foreach (var meshRenderer in cloth.GetComponentsInChildren<MeshRenderer>()) meshRenderer.materials = new Material[] { new Material((Material)SLMALoader.SDic["materials"]["Axemetal"]){color = new Color(0.1f, 0.1f, 0.1f)}, (Material)SLMALoader.SDic["materials"]["CompleteBlack"] };
             var teams = cloth.GetComponentsInChildren<TeamColor>();
             for (int i = 0; i < teams.Length; i++)
             {

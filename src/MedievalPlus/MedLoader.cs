@@ -31,8 +31,8 @@ namespace MedievalPlus
             var LandfallContentDatabase = ContentDatabase.Instance().LandfallContentDatabase; 
             UManager.Init(LandfallContentDatabase);
 
-            var runOnce = new Harmony("MedievalPlus");
-            runOnce.PatchAll();
+            var harmony = new Harmony("MedievalPlus");
+            harmony.PatchAll();
             UnitBlueprint[] blueprints = Resources.FindObjectsOfTypeAll<UnitBlueprint>();
 
             for (int i = 0; i < blueprints.Length; i++)
