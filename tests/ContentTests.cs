@@ -143,6 +143,12 @@ public class ContentTests
         Explosion[] explosions = Pool("E_SubjugationDeath").GetComponentsInChildren<Explosion>();
         Assert.Equal(2, explosions.Length);
         Assert.All(explosions, explosion => Assert.Equal((630f, 80f, 0.3f), (explosion.force, explosion.radius, explosion.damage)));
-        Assert.Equal(100f, Pool("E_SubjugationDeath").GetComponent<AddScreensShake>().amount);
+        AddScreensShake shake = Pool("E_SubjugationDeath").GetComponent<AddScreensShake>();
+        Assert.Equal(100f, shake.amount);
+        shake.amount = 5f;
+        SetExplosion(Game("explosions", "E_FireWork"));
+        float amountAfterAnotherExplosion = shake.amount;
+        shake.amount = 100f;
+        Assert.Equal(5f, amountAfterAnotherExplosion);
     }
 }

@@ -358,7 +358,7 @@ public static class UManager
 
     public static void SetExplosion(GameObject explosion)
     {
-        if (explosion = SLMA.UPool.MyPool.GetObject("E_SubjugationDeath"))
+        if (explosion == SLMA.UPool.MyPool.GetObject("E_SubjugationDeath"))
         {
             explosion.transform.localScale = Vector3.one * 4f;
             explosion.GetComponentInChildren<Explosion>().radius = 1f;
